@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Stored as int; new members go at the end so existing values keep their meaning.
+/// </summary>
+public enum ConditionTypes : int
+{
+    Voltage,
+    X,
+    Y,
+    State
+}
