@@ -38,6 +38,7 @@ public class Button3D : MonoBehaviour
     protected virtual void Awake()
     {
         meRenderer = GetComponent<MeshRenderer>();
+        IsActive = true;
     }
 
     void OnMouseOver()

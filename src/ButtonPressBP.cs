@@ -21,7 +21,7 @@ public class ButtonPressBP : ButtonPress {
     public override void Update()
     {
         base.Update();
-        if (Singleton<GameController>.Instance.GameState != GameStates.InProgress || IsStop)
+        if (Singleton<GameController>.Instance.GameState != GameStates.Game || IsStop)
         {
             return;
         }

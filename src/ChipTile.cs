@@ -1,7 +1,10 @@
 using UnityEngine;
 using System;
 
-public enum ChipTileTypes
+/// <summary>
+/// Stored as int; new members go at the end so existing values keep their meaning.
+/// </summary>
+public enum ChipTileTypes : int
 {
 	Empty,
 	Solid,
@@ -15,7 +18,7 @@ public enum ChipTileTypes
 	Border
 }
 
-public enum ChipTileRotation
+public enum ChipTileRotation : byte
 {
 	Up,
 	Right,
@@ -102,7 +105,7 @@ public class ChipTile : MonoBehaviour
 	/// </summary>
 	void OnMouseDown ()
 	{
-		if (Singleton<GameController>.Instance.GameState != GameStates.InProgress) {
+		if (Singleton<GameController>.Instance.GameState != GameStates.Game) {
 			return;
 		}
 		if (Type == ChipTileTypes.Interactive) {

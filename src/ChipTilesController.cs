@@ -36,7 +36,7 @@ public class ChipTilesController : MonoBehaviour
 	/// solder takes effect on the next frame.
 	/// </summary>
 	void Update(){
-		if(Singleton<GameController>.Instance.GameState != GameStates.InProgress){
+		if(Singleton<GameController>.Instance.GameState != GameStates.Game){
 			return;
 		}
 		RecalculateAll (null);

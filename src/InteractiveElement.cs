@@ -71,7 +71,7 @@ public class InteractiveElement : MonoBehaviour
 
 	void OnMouseDown ()
 	{
-		if (Singleton<GameController>.Instance.GameState != GameStates.InProgress) {
+		if (Singleton<GameController>.Instance.GameState != GameStates.Game) {
 			return;
 		}
 		if (!isInteractive) {

@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// One thing the solved box must show: the element's Voltage, X or Y (a ReceiverElement) or its
+/// State (an InteractiveElement) equals value.
+/// </summary>
+[System.Serializable]
+public class BoxCondition
+{
+    public MonoBehaviour element;
+    public ConditionTypes type;
+    public int value;
+
+    public bool IsDone()
+    {
+        if (type == ConditionTypes.State)
+        {
+            return ((InteractiveElement)element).State == value;
+        }
+
+        var receiver = (ReceiverElement)element;
+        if (type == ConditionTypes.Voltage)
+        {
+            return receiver.Voltage == value;
+        }
+        if (type == ConditionTypes.X)
+        {
+            return receiver.X == value;
+        }
+        return receiver.Y == value;
+    }
+}
+
+/// <summary>
+/// Sits at the root of each level's prefab. While the game is in play it checks its puzzle; once
+/// solved it unlocks its locks and completes the level.
+/// </summary>
+public class Box : MonoBehaviour
+{
+    public BoxCondition[] conditions = new BoxCondition[0];
+
+    /// <summary>
+    /// Solved when every condition holds.
+    /// </summary>
+    protected virtual bool IsSolved()
+    {
+        foreach (var condition in conditions)
+        {
+            if (!condition.IsDone())
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    protected virtual void Update()
+    {
+        if (Singleton<GameController>.Instance.GameState != GameStates.Game || !IsSolved())
+        {
+            return;
+        }
+
+        foreach (var item in GetComponentsInChildren<Lock>(true))
+        {
+            item.Unlock();
+        }
+        Singleton<GameController>.Instance.CompleteLevel();
+    }
+}

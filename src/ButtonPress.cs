@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// A button pressed with the mouse: State is 1 while it is held, and each press sends value to the
+/// receivers.
+/// </summary>
+public class ButtonPress : InteractiveElement
+{
+    protected virtual void Start()
+    {
+        SetState(0);
+    }
+
+    public override void OnPress()
+    {
+        base.OnPress();
+        SetState(1);
+        SoundsController.Play("3dButton1");
+        DefaultReceive(value);
+    }
+
+    public override void OnRelease()
+    {
+        base.OnRelease();
+        SetState(0);
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for the Unity engine (no engine runs here): Input (keys and mouse as the host gives them through Player) and KeyCode.
+namespace UnityEngine
+{
+    public static class Input
+    {
+        public static Vector3 mousePosition { get { return Player.MousePosition; } }
+
+        // A key pressed this frame, or any mouse button held.
+        public static bool anyKey
+        {
+            get { return Player.keysThisFrame.Count > 0 || Player.mouseHeld[0] || Player.mouseHeld[1] || Player.mouseHeld[2]; }
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2) return GetMouseButtonDown(key - KeyCode.Mouse0);
+            return Player.keysThisFrame.Contains(key);
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2) return GetMouseButton(key - KeyCode.Mouse0);
+            return Player.keysThisFrame.Contains(key);
+        }
+
+        public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && Player.mouseHeld[button]; }
+        public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && Player.mouseDownThisFrame[button]; }
+    }
+
+    // A subset of Unity's KeyCode, with Unity's values.
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Comma = 44, Minus = 45, Period = 46, Slash = 47,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        Semicolon = 59, Equals = 61, LeftBracket = 91, Backslash = 92, RightBracket = 93, BackQuote = 96,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0 = 323, Mouse1, Mouse2,
+    }
+}
