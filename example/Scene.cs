@@ -34,7 +34,7 @@ public static class Scene
             Sound("ui", "ui_button_click"), Sound("ui", "ui_button_hover"), Sound("env", "env_rain", true),
             Sound("game", "level_complete"), Sound("game", "final_level"), Sound("game", "switch"),
             Sound("game", "3dButton1"), Sound("game", "placing"), Sound("game", "mini_game"),
-            Sound("game", "error"), Sound("game", "shift"), Sound("game", "noise"),
+            Sound("game", "error"), Sound("game", "shift"), Sound("game", "noise"), Sound("env", "clock_tick", true),
         };
         Add<SoundsController>(root, "SoundsController");
         Add<InputController>(root, "InputController");
@@ -54,6 +54,7 @@ public static class Scene
         clock.numerics = Enumerable.Range(1, 4).Select(i => Add<SpriteRenderer>(clock.gameObject, "Digit" + i)).ToArray();
         clock.sprites = Enumerable.Range(0, 10).Select(i => Blank(i.ToString())).ToArray();
         clock.colonSprite = Add<SpriteRenderer>(clock.gameObject, "Colon");
+        clock.gameObject.AddComponent<PlayOnStart>().soundId = "clock_tick";
         Button3<Button3D>(table, "Restart").buttonAction = Button3D.Button3dActions.Restart;
         Button3<Button3D>(table, "Pause").buttonAction = Button3D.Button3dActions.Pause;
         Button3<NextLevelButton>(table, "Next");

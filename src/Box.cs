@@ -38,6 +38,7 @@ public class BoxCondition
 public class Box : MonoBehaviour
 {
     public BoxCondition[] conditions = new BoxCondition[0];
+    private bool isCompleted;
 
     /// <summary>
     /// Solved when every condition holds.
@@ -54,12 +55,17 @@ public class Box : MonoBehaviour
         return true;
     }
 
+    /// <summary>
+    /// A box completes its level once: while a newly chosen level is still loading, the solved box
+    /// it replaces must not complete it.
+    /// </summary>
     protected virtual void Update()
     {
-        if (Singleton<GameController>.Instance.GameState != GameStates.Game || !IsSolved())
+        if (isCompleted || Singleton<GameController>.Instance.GameState != GameStates.Game || !IsSolved())
         {
             return;
         }
+        isCompleted = true;
 
         foreach (var item in GetComponentsInChildren<Lock>(true))
         {
