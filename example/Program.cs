@@ -117,6 +117,7 @@ public static class Program
                 {
                     HoverUI(null);
                     Player.Pointed = null;
+                    Player.Frame();
                     return null;
                 }
                 if ((go = Find(rest, out why)) == null) return why;
@@ -126,6 +127,7 @@ public static class Program
                     HoverUI(null);
                     Player.Pointed = go;
                 }
+                Player.Frame();
                 return null;
             case "look":
                 Look();

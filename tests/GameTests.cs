@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -249,6 +250,32 @@ public class GameTests : IDisposable
         Assert.Equal(4, Game.MaxOpenedLevel);
         Assert.Equal(4, Game.LevelNum);
         Assert.Equal("Level 05 Switch(Clone)", CurrentBox.name);
+    }
+
+    [Fact]
+    public void Achievements_AtLevelNums1_13_25_36_HalfAndAllLevels_AndTheFinalSound()
+    {
+        var achieved = (HashSet<AchievementsController.Achievements>)typeof(AchievementsController)
+            .GetField("completed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        achieved.Clear();
+        Game.MaxOpenedLevel = 35;
+        Game.completedLevels.AddRange(Enumerable.Range(0, 35));
+        string another = "key Escape\nclick LevelsNext\nclick Level2\nclick DialogYes\nwait 2";
+        Play(Menu, "click Level2", "wait 2", another, another);
+        Assert.Equal(new[] { "FirstStep", "Mittelspiel", "Endspiel" }, achieved.Select(a => a.ToString()));
+
+        Play("key Escape", "click LevelsNext", "click Level12", "click DialogYes", "wait 2", "drag Plate(Clone)#7 40 0");
+        Assert.Equal(5, achieved.Count);
+        Assert.Contains(AchievementsController.Achievements.HalfLevels, achieved);
+        Assert.Contains(AchievementsController.Achievements.AllLevels, achieved);
+
+        Play("key Space", "wait 2");
+        Assert.Equal(36, Game.LevelNum);
+        Assert.Contains(AchievementsController.Achievements.LastStep, achieved);
+        Func<bool> finalPlayed = () => Player.Objects.Any(o => o.GetComponent<SoundObject>()?.Config?.id == "final_level");
+        Assert.False(finalPlayed());
+        Play("wait 1");
+        Assert.True(finalPlayed());
     }
 
     [Fact]
