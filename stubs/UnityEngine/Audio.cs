@@ -2,7 +2,7 @@
 // a source only keeps its settings and whether it is playing, on game time.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic, Linear }
 
     public class AudioClip : Object
     {

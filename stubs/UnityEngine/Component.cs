@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (no engine runs here): Component, Behaviour, MonoBehaviour, Transform and RectTransform.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -14,8 +13,6 @@ namespace UnityEngine
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
     }
@@ -45,9 +42,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { Player.invokes.RemoveAll(i => i.target == this); }
-        public void CancelInvoke(string methodName) { Player.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Player.StopCoroutines(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -76,9 +71,6 @@ namespace UnityEngine
             set { m_LocalPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
 
-        // World rotation is taken as the local one.
-        public Quaternion rotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 
         // Keeps the world position.
@@ -94,8 +86,6 @@ namespace UnityEngine
             Player.HierarchyChanged(owner, was);
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)

@@ -13,8 +13,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get { return ownTransform; } }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, new Type[0]) { }
 
         public GameObject(string name, params Type[] components)

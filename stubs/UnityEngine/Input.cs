@@ -17,12 +17,6 @@ namespace UnityEngine
             return Player.keysThisFrame.Contains(key);
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2) return GetMouseButton(key - KeyCode.Mouse0);
-            return Player.keysThisFrame.Contains(key);
-        }
-
         public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && Player.mouseHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && Player.mouseDownThisFrame[button]; }
     }

@@ -125,11 +125,7 @@ namespace UnityEngine
             quitRequested = false;
             Screen.Reset();
             QualitySettings.Reset();
-            ResetParts();
         }
-
-        // PARTS may implement this to clear its own static state (e.g. RenderTexture.active) on Reset.
-        static partial void ResetParts();
 
         // ---- messages ----
 

@@ -17,9 +17,6 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public Material sharedMaterial { get => m_Material; set => m_Material = value; }
-
-        // Unity would hand out a per-renderer copy here; with nothing drawn, the shared one serves.
-        public Material material { get => m_Material; set => m_Material = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -57,8 +54,8 @@ namespace UnityEngine
         public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }
         public Color backgroundColor { get => m_BackGroundColor; set => m_BackGroundColor = value; }
 
-        /// <summary>A ray from the camera's position, looking forward (no projection is modelled).</summary>
-        public Ray ScreenPointToRay(Vector3 pos) => new Ray(transform.position, Vector3.forward);
+        /// <summary>A ray (no projection is modelled: Physics.Raycast hits what the host points at).</summary>
+        public Ray ScreenPointToRay(Vector3 pos) => new Ray();
 
         /// <summary>Fills the target texture with the background colour; no scene is drawn.</summary>
         public void Render()
@@ -91,7 +88,6 @@ namespace UnityEngine
     {
         [SerializeField] private string m_Text;
 
-        public TextAsset() : this(string.Empty) { }
         public TextAsset(string text) { m_Text = text; }
 
         public string text => m_Text;

@@ -28,7 +28,6 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public override string ToString() { return width + " x " + height; }
     }
 
     public static class Screen
@@ -53,8 +52,6 @@ namespace UnityEngine
 
         public static Resolution[] resolutions { get { return (Resolution[])all.Clone(); } }
         public static Resolution currentResolution { get { return current; } }
-        public static int width { get { return current.width; } }
-        public static int height { get { return current.height; } }
         public static bool fullScreen { get { return full; } set { full = value; } }
 
         public static void SetResolution(int width, int height, bool fullscreen)
@@ -73,9 +70,9 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = index; }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Confined = 2 }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor
     {
@@ -102,9 +99,6 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin;
-        public Vector3 direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
     }
 
     public struct RaycastHit

@@ -127,33 +127,23 @@ namespace UnityEngine
     {
         public static RenderTexture active;
 
-        [SerializeField] private int m_Depth;
         internal Color[] pixels;
 
         public RenderTexture(int width, int height, int depth)
         {
             m_Width = width;
             m_Height = height;
-            m_Depth = depth;
             pixels = new Color[width * height];
         }
-
-        public int depth => m_Depth;
     }
 
     public class Sprite : Object
     {
-        [SerializeField] private Texture2D m_Texture;
-        [SerializeField] private Rect m_Rect;
-
         private Sprite() { }
-
-        public Texture2D texture => m_Texture;
-        public Rect rect => m_Rect;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { m_Texture = texture, m_Rect = rect };
+            return new Sprite();
         }
     }
 }

@@ -16,10 +16,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => (listeners ??= new List<UnityAction>()).Add(call);
 
-        public void RemoveListener(UnityAction call) => listeners?.Remove(call);
-
-        public void RemoveAllListeners() => listeners?.Clear();
-
         public void Invoke()
         {
             if (listeners == null) return;
@@ -34,10 +30,6 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour
     {
         protected virtual void Awake() { }
-        protected virtual void OnEnable() { }
-        protected virtual void Start() { }
-        protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
     }
 
     public class PointerEventData
@@ -113,14 +105,11 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
-
-        /// <summary>Kept within minValue..maxValue.</summary>
+        /// <summary>Kept within m_MinValue..m_MaxValue.</summary>
         public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
     }
 }
@@ -130,9 +119,7 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private bool m_Interactable = true;
 
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
     }
 }
