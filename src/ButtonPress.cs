@@ -6,9 +6,11 @@ using UnityEngine;
 /// </summary>
 public class ButtonPress : InteractiveElement
 {
+    /// <summary>
+    /// Nothing to set up here; ButtonPressBP starts its running lamp.
+    /// </summary>
     protected virtual void Start()
     {
-        SetState(0);
     }
 
     public override void OnPress()

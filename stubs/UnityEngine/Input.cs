@@ -11,11 +11,7 @@ namespace UnityEngine
             get { return Player.keysThisFrame.Count > 0 || Player.mouseHeld[0] || Player.mouseHeld[1] || Player.mouseHeld[2]; }
         }
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2) return GetMouseButtonDown(key - KeyCode.Mouse0);
-            return Player.keysThisFrame.Contains(key);
-        }
+        public static bool GetKeyDown(KeyCode key) { return Player.keysThisFrame.Contains(key); }
 
         public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && Player.mouseHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && Player.mouseDownThisFrame[button]; }

@@ -12,13 +12,12 @@ namespace UnityEngine.Events
     /// <summary>A list of listeners added at run time (they are not serialized, so Instantiate does not copy them).</summary>
     public class UnityEvent
     {
-        private List<UnityAction> listeners;
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
 
-        public void AddListener(UnityAction call) => (listeners ??= new List<UnityAction>()).Add(call);
+        public void AddListener(UnityAction call) => listeners.Add(call);
 
         public void Invoke()
         {
-            if (listeners == null) return;
             foreach (var call in listeners.ToArray())
                 call();
         }
@@ -89,11 +88,7 @@ namespace UnityEngine.UI
         // Not serialized: listeners are added at run time, so a copy made by Instantiate starts with none.
         private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick ??= new ButtonClickedEvent();
-            set => m_OnClick = value;
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 
     public class Toggle : Selectable
