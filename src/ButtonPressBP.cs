@@ -14,7 +14,7 @@ public class ButtonPressBP : ButtonPress {
 
     protected override void Start()
     {
-        timeToChange = Time.time;
+        timeToChange = 0;
         lamps[0].SetPower(1);
     }
 

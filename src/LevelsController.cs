@@ -13,8 +13,8 @@ public class LevelsController : Singleton<LevelsController>
             if (Mathf.Abs(Singleton<InputController>.Instance.MouseDelta.x) > Mathf.Abs(Singleton<InputController>.Instance.MouseDelta.y))
             {
                 // Only mostly horizontal drags with the right button turn the box, and only around
-                // Y. Mathf.Min caps rightward deltas at 50, but leftward deltas are not capped.
-                CurrentBox.transform.Rotate(0, -speed * Time.deltaTime * Mathf.Min(Singleton<InputController>.Instance.MouseDelta.x, 50), 0);
+                // Y. Mathf.Clamp caps the delta at 50 either way.
+                CurrentBox.transform.Rotate(0, -speed * Time.deltaTime * Mathf.Clamp(Singleton<InputController>.Instance.MouseDelta.x, -50, 50), 0);
             }
         }
 

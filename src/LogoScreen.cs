@@ -13,6 +13,7 @@ public class LogoScreen : Form
         base.Show();
 
         showtime = Time.time;
+        alpha = 0;
         logoImage.transform.localScale = Vector3.one;
         logoImage.color = new Color(1, 1, 1, 0);
     }
@@ -26,7 +27,7 @@ public class LogoScreen : Form
         {
             scale += 0.05f * Time.deltaTime * Vector3.one;
         }
-        // alpha is never reset in Show and keeps climbing; it passes 1 after 2 s.
+        // alpha starts at 0 in Show and keeps climbing; it passes 1 after 2 s.
         alpha += Time.deltaTime * 0.5f;
 
         logoImage.color = new Color(1, 1, 1, alpha);

@@ -40,6 +40,7 @@ public class OptionsPanel : Form
         newData.isFullScreen = fullscreenTogle.isOn;
         newData.soundVolume = soundSlider.value;
         newData.enviromentVolume = enviromentSldier.value;
+        newData.brightness = brightmessSlider.value;
         newData.language = languageSelector.Index;
         newData.gamepad = gamepadToggle.isOn ? 1 : 0;
         newData.quality = qualitySelector.Index;
@@ -82,6 +83,7 @@ public class OptionsPanel : Form
         fullscreenTogle.isOn = optionsData.isFullScreen;
         soundSlider.value = optionsData.soundVolume;
         enviromentSldier.value = optionsData.enviromentVolume;
+        brightmessSlider.value = optionsData.brightness;
         languageSelector.SetIndex(optionsData.language);
         // gamepad is stored as 1 for on and 0 for off.
         gamepadToggle.isOn = optionsData.gamepad == 1;

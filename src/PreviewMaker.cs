@@ -167,14 +167,14 @@ public class PreviewMaker : MonoBehaviour
             frameSize = maxX - minX;
             int offset = (frameSize - (maxY - minY)) / 2;
             maxY += offset;
-            minY -= offset;
+            minY = Mathf.Clamp(minY - offset, 0, tex.height - frameSize);
         }
         else
         {
             frameSize = maxY - minY;
             int offset = (frameSize - (maxX - minX)) / 2;
             maxX += offset;
-            minX -= offset;
+            minX = Mathf.Clamp(minX - offset, 0, tex.width - frameSize);
         }
 
         Texture2D result = new Texture2D(frameSize, frameSize);

@@ -47,9 +47,9 @@ public class ScreenAD : ReceiverElement
 		}
 
 		if(min > 2){
-			picturePlayer.spriteRenderer.color = noiseRenderer.color.SetA(0);
+			picturePlayer.spriteRenderer.color = picturePlayer.spriteRenderer.color.SetA(0);
 		}else{
-			picturePlayer.spriteRenderer.color = noiseRenderer.color.SetA(Mathf.Lerp(1,0,min/2));
+			picturePlayer.spriteRenderer.color = picturePlayer.spriteRenderer.color.SetA(Mathf.Lerp(1,0,min/2));
 		}
 		if(noiseSound == null || !noiseSound.gameObject.activeInHierarchy){
 			noiseSound = SoundsController.Play("noise",transform);

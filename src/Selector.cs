@@ -23,8 +23,8 @@ public class Selector : MonoBehaviour
 
     public void SetIndex(int num)
     {
-        // Clamp allows Index to equal values.Length, in which case the label is left unchanged.
-        num = Mathf.Clamp(num, 0, values.Length);
+        // Clamp keeps Index on the last value; with no values Index is 0 and the label is left unchanged.
+        num = Mathf.Clamp(num, 0, Mathf.Max(0, values.Length - 1));
         Index = num;
         if (Index < values.Length)
         {

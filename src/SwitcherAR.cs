@@ -12,8 +12,9 @@ public class SwitcherAR : Switcher
 
 	public override void SetState (int state)
 	{
+		bool changed = (state == 0) != (State == 0);
 		base.SetState (state);
-		ReceiveData ();
+		if (changed) ReceiveData ();
 	}
 
 	void ReceiveData ()

@@ -7,6 +7,8 @@ public class SwitcherBK : Switcher
 	private void Start(){
 		if(isPressedOnStart){
 			SetState(1);
+		}else{
+			SetState(0);
 		}
 	}
 	/// <summary>

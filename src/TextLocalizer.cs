@@ -9,7 +9,9 @@ public class TextLocalizer : MonoBehaviour {
 
         if (text == null || string.IsNullOrEmpty(key))
         {
+            enabled = false;
             Destroy(this);
+            return;
         }
         Singleton<Localization>.Instance.onLocalize += OnLocalize;
 	}

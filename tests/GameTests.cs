@@ -332,6 +332,7 @@ public class GameTests : IDisposable
     public void Options_ShowCurrent_ApplySetsAndSaves_ResetFillsDefaultsOnly()
     {
         Play(Menu, "click Options");
+        new GameObject("Untranslated").AddComponent<TextLocalizer>();
         var panel = UI.optionsPanel;
         Assert.True(panel.gameObject.activeSelf);
         Assert.Equal("1024x768", TextOf("Resolution"));
@@ -461,6 +462,13 @@ public class GameTests : IDisposable
             Assert.Equal(256, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
             Assert.Equal(256, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
         }
+
+        // A wide object near the bottom edge: the square frame stays inside the render.
+        var render = new Texture2D(64, 64);
+        for (int x = 10; x < 50; x++) for (int y = 2; y < 6; y++) render.SetPixel(x, y, Color.white);
+        var trimmed = PreviewMaker.Trim(render);
+        Assert.Equal(256, trimmed.width);
+        Assert.Contains(Color.white, trimmed.GetPixels());
     }
 
     [Fact]

@@ -217,9 +217,9 @@ public class MechanismTests : IDisposable
     [Fact]
     public void SwitcherAR_fills_and_empties_its_TestTube_and_TestTubeAR_sums_the_switchers_on()
     {
-        var sw = Add<SwitcherAR>();
         var tube = Add<TestTube>();
         tube.defaultValue = 5;
+        var sw = Add<SwitcherAR>();
         var other = Add<Switcher>();
         other.defaultState = 1;
         var tubeAR = Add<TestTubeAR>();
@@ -228,6 +228,7 @@ public class MechanismTests : IDisposable
         tubeAR.data = new[] { new DataAR { switcher = sw, value = 4 }, new DataAR { switcher = other, value = 2 } };
         Go();
         int before = tube.X;
+        Assert.Equal(5, before);
         Click(sw);
         Assert.Equal(before + 3, tube.X);
         Assert.Equal(6, tubeAR.X);

@@ -46,9 +46,11 @@ namespace UnityEngine
 
         public Color[] GetPixels() => (Color[])m_Pixels.Clone();
 
-        /// <summary>A block of pixels, row by row from the bottom; reads outside the texture are clamped to its edge.</summary>
+        /// <summary>A block of pixels, row by row from the bottom; a block outside the texture throws.</summary>
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
+            if (x < 0 || y < 0 || x + blockWidth > m_Width || y + blockHeight > m_Height)
+                throw new ArgumentException("Texture rectangle is out of bounds");
             var result = new Color[Math.Max(0, blockWidth) * Math.Max(0, blockHeight)];
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++)
