@@ -178,7 +178,7 @@ public static class Program
         int hash = name.LastIndexOf('#');
         if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
         else n = 1;
-        var found = Player.Objects.Where(o => o.activeInHierarchy && o.name == name).ToList();
+        var found = ActiveNamed(name);
         why = name == "" ? "a name is needed" : found.Count == 0 ? "no active object named '" + name + "'"
             : n < 1 || n > found.Count ? "only " + found.Count + " active objects named '" + name + "'" : null;
         return why == null ? found[n - 1] : null;
@@ -187,8 +187,13 @@ public static class Program
     /// <summary>The name Find takes for go: with #N when several active objects share it.</summary>
     static string Named(GameObject go)
     {
-        var same = Player.Objects.Where(o => o.activeInHierarchy && o.name == go.name).ToList();
+        var same = ActiveNamed(go.name);
         return same.Count > 1 ? go.name + "#" + (same.IndexOf(go) + 1) : go.name;
+    }
+
+    static List<GameObject> ActiveNamed(string name)
+    {
+        return Player.Objects.Where(o => o.activeInHierarchy && o.name == name).ToList();
     }
 
     static IEnumerable<T> Active<T>() where T : Component

@@ -124,8 +124,7 @@ namespace UnityEngine
         static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
         {
             if (go.destroyed || (!includeInactive && !go.active)) return;
-            foreach (var c in go.components)
-                if (!c.destroyed && c is T t) list.Add(t);
+            list.AddRange(go.GetComponents<T>());
             foreach (var child in go.ownTransform.children) Collect(child.gameObject, includeInactive, list);
         }
     }
