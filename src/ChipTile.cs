@@ -233,8 +233,8 @@ public class ChipTile : MonoBehaviour
 		if (angle >= 4) {
 			angle -= 4;
 		}
-		var newRot = (ChipTileRotation)(byte)angle;
-		if ((byte)newRot == 0) {
+		var newRot = (ChipTileRotation)angle;
+		if (newRot == ChipTileRotation.Up) {
 			vector.y = y + 1;
 		}
 		if (newRot == ChipTileRotation.Down) {

@@ -65,7 +65,7 @@ public class LevelsController : Singleton<LevelsController>
             Destroy(CurrentBox.gameObject);
         }
 
-        CurrentBox = (Instantiate(Singleton<BoxesController>.Instance.boxes[num]) as Box).GetComponent<Box>();
+        CurrentBox = Instantiate(Singleton<BoxesController>.Instance.boxes[num]);
         CurrentBox.transform.SetParent(spawnPoint.transform);
         CurrentBox.transform.localPosition = Vector3.zero;
         CurrentBox.gameObject.SetActive(true);

@@ -40,7 +40,7 @@ public class PreviewMaker : MonoBehaviour
         {
             transform.RemoveAllChild();
 
-            GameObject go = Instantiate(Singleton<BoxesController>.Instance.boxes[i].gameObject) as GameObject;
+            GameObject go = Instantiate(Singleton<BoxesController>.Instance.boxes[i].gameObject);
             go.name = Singleton<BoxesController>.Instance.boxes[i].gameObject.name;
             go.SetActive(true);
             go.transform.SetParent(transform);

@@ -29,7 +29,7 @@ public class Slider3D : InteractiveElement
     {
         base.OnPress();
 
-        quasiState = (float)State / (float)steps;
+        quasiState = (float)State / steps;
     }
 
     public override void Update()
@@ -58,7 +58,7 @@ public class Slider3D : InteractiveElement
         base.SetState(state);
 
         // State 5 of 10 places the handle halfway between minPoint and maxPoint.
-        var percent = Mathf.InverseLerp(0f, (float)steps, (float)State);
+        var percent = Mathf.InverseLerp(0f, steps, State);
         transform.SetZL(Mathf.Lerp(minPoint.transform.localPosition.z, maxPoint.transform.localPosition.z, percent));
         DefaultReceive(State);
     }
