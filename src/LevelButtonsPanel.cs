@@ -47,7 +47,7 @@ public class LevelButtonsPanel : Form
 
             // Levels past 36 or beyond MaxOpenedLevel are locked and show iconImage2 instead of
             // the preview.
-            if (cur <= 36 && cur <= Singleton<GameController>.Instance.MaxOpenedLevel)
+            if (cur <= GameController.MaxLevel && cur <= Singleton<GameController>.Instance.MaxOpenedLevel)
             {
                 levelButtons[i].interactable = true;
 

@@ -22,7 +22,7 @@ public class NextLevelButton : Button3D
     void OnLevelComplete()
     {
         // No next level is offered after level 36.
-        if (Singleton<GameController>.Instance.LevelNum < 36)
+        if (Singleton<GameController>.Instance.LevelNum < GameController.MaxLevel)
         {
             meRenderer.sharedMaterial = enableMaterial;
             IsActive = true;

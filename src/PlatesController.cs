@@ -94,7 +94,7 @@ public class PlatesController : MonoBehaviour
         int newX = plate.x + x;
         int newY = plate.y + y;
 
-        if (!InMap(newX, plate.y + y) || plates[newX, plate.y + y] != null)
+        if (!InMap(newX, newY) || plates[newX, newY] != null)
         {
             return;
         }

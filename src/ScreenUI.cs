@@ -94,7 +94,7 @@ public class ScreenUI : Singleton<ScreenUI>
             {
                 textLevelNum = "0" + textLevelNum;
             }
-            if (Singleton<GameController>.Instance.LevelNum >= 36)
+            if (Singleton<GameController>.Instance.LevelNum >= GameController.MaxLevel)
             {
                 textLevelNum = string.Empty;
             }

@@ -47,7 +47,7 @@ public class Slider3D : InteractiveElement
             // The sound plays only when the notch changes, not on every frame of dragging.
             if (newState != State)
             {
-                SetState(Mathf.RoundToInt(quasiState * steps));
+                SetState(newState);
                 SoundsController.Play(string.IsNullOrEmpty(soundId) ? "shift" : soundId);
             }
         }
