@@ -80,17 +80,17 @@ public class PreviewMaker : MonoBehaviour
 
     void Stylization(Texture2D tex)
     {
-        for (int key1 = 0; key1 < tex.width; key1++)
+        for (int x = 0; x < tex.width; x++)
         {
-            for (int key2 = 0; key2 < tex.height; key2++)
+            for (int y = 0; y < tex.height; y++)
             {
-                Color pixelColor = tex.GetPixel(key1, key2);
+                Color pixelColor = tex.GetPixel(x, y);
                 if (pixelColor == camera.backgroundColor)
                 {
                     pixelColor = new Color(0f, 0f, 0f, 0f);
                 }
-                float R = (0.21f * pixelColor.r + 0.72f * pixelColor.g + 0.07f * pixelColor.b);
-                tex.SetPixel(key1, key2, new Color(R, R, R, pixelColor.a));
+                float grey = (0.21f * pixelColor.r + 0.72f * pixelColor.g + 0.07f * pixelColor.b);
+                tex.SetPixel(x, y, new Color(grey, grey, grey, pixelColor.a));
             }
         }
         tex.Apply();

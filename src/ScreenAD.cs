@@ -30,13 +30,13 @@ public class ScreenAD : ReceiverElement
 	protected override void StateUpdated ()
 	{
 		float min = 999;
-		PictureInfo picturePlayer = null;
+		PictureInfo nearestPicture = null;
 		foreach (var item in infos) {
 			item.spriteRenderer.color = item.spriteRenderer.color.SetA(0);
-			float newMin = Mathf.Abs(item.x - X) + Mathf.Abs(item.y - Y);
-			if(newMin < min){
-				min = newMin;
-				picturePlayer = item;
+			float distance = Mathf.Abs(item.x - X) + Mathf.Abs(item.y - Y);
+			if(distance < min){
+				min = distance;
+				nearestPicture = item;
 			}
 			
 		}
@@ -47,9 +47,9 @@ public class ScreenAD : ReceiverElement
 		}
 
 		if(min > 2){
-			picturePlayer.spriteRenderer.color = picturePlayer.spriteRenderer.color.SetA(0);
+			nearestPicture.spriteRenderer.color = nearestPicture.spriteRenderer.color.SetA(0);
 		}else{
-			picturePlayer.spriteRenderer.color = picturePlayer.spriteRenderer.color.SetA(Mathf.Lerp(1,0,min/2));
+			nearestPicture.spriteRenderer.color = nearestPicture.spriteRenderer.color.SetA(Mathf.Lerp(1,0,min/2));
 		}
 		if(noiseSound == null || !noiseSound.gameObject.activeInHierarchy){
 			noiseSound = SoundsController.Play("noise",transform);
