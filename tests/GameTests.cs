@@ -1,4 +1,4 @@
-// The game-level jobs (JOBS.md 1-4, 6-13), played through the example's scene and its typed commands.
+// The game as a player meets it, played through the example's scene and its typed commands.
 using System;
 using System.Collections.Generic;
 using System.IO;
