@@ -69,16 +69,13 @@ namespace UnityEngine
 
     public class ReflectionProbe : Behaviour
     {
-        static int lastRenderId;
-
         /// <summary>Stand-in only: how many times RenderProbe was called on this probe.</summary>
         public int RenderCount { get; private set; }
 
-        /// <summary>Counts a render and returns its id.</summary>
+        /// <summary>Counts a render; the count serves as its id.</summary>
         public int RenderProbe(RenderTexture targetTexture = null)
         {
-            RenderCount++;
-            return ++lastRenderId;
+            return ++RenderCount;
         }
     }
 
